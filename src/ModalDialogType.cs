@@ -1,0 +1,7 @@
+/// <summary>
+/// Dialogs opened over the game.
+/// </summary>
+public enum ModalDialogType {
+    GamePaused,
+    CourseClear
+}
