@@ -1,0 +1,30 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine and its own save folder; Make builds objects as a scene does.
+/// </summary>
+public abstract class EngineTest : IDisposable {
+    protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "golf-test-" + Guid.NewGuid());
+
+    protected EngineTest() {
+        Engine.Reset();
+        Directory.CreateDirectory(SaveFolder);
+        Application.persistentDataPath = SaveFolder;
+    }
+
+    public void Dispose() {
+        Engine.Reset();
+        Directory.Delete(SaveFolder, true);
+    }
+
+    protected static GameObject Make(string name, Transform parent = null, params Type[] components) {
+        var go = new GameObject(name, components);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+}
