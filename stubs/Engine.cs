@@ -41,9 +41,12 @@ namespace UnityEngine {
             Time.deltaTime = seconds * Time.timeScale;
             Time.time += Time.deltaTime;
 
-            foreach (var mb in Live().Where(mb => !mb.started)) {
-                mb.started = true;
-                mb.Call("Start");
+            // A Start may activate objects whose behaviours then start in the same frame.
+            for (var fresh = Live().Where(mb => !mb.started).ToArray(); fresh.Length > 0; fresh = Live().Where(mb => !mb.started).ToArray()) {
+                foreach (var mb in fresh) {
+                    mb.started = true;
+                    mb.Call("Start");
+                }
             }
             foreach (var mb in Live()) mb.Call("FixedUpdate");
             foreach (var mb in Live()) mb.Call("Update");
