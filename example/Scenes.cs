@@ -23,7 +23,7 @@ public static class Scenes {
         }
     }
 
-    public static GameObject Make(string name, Transform parent, params Type[] components) {
+    public static GameObject Make(string name, Transform parent = null, params Type[] components) {
         var go = new GameObject(name, components);
         go.transform.SetParent(parent, false);
         return go;

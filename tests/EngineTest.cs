@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts from an empty engine and its own save folder; Make builds objects as a scene does.
+/// Each test starts from an empty engine and its own save folder.
 /// </summary>
 public abstract class EngineTest : IDisposable {
     protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "golf-test-" + Guid.NewGuid());
@@ -20,11 +20,5 @@ public abstract class EngineTest : IDisposable {
     public void Dispose() {
         Engine.Reset();
         Directory.Delete(SaveFolder, true);
-    }
-
-    protected static GameObject Make(string name, Transform parent = null, params Type[] components) {
-        var go = new GameObject(name, components);
-        go.transform.SetParent(parent, false);
-        return go;
     }
 }
