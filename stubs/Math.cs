@@ -36,7 +36,7 @@ namespace UnityEngine {
         public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
         public static Vector3 Cross(Vector3 a, Vector3 b) =>
             new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+        internal static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -61,13 +61,13 @@ namespace UnityEngine {
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion FromToRotation(Vector3 from, Vector3 to) {
+        internal static Quaternion FromToRotation(Vector3 from, Vector3 to) {
             var axis = Vector3.Cross(from, to);
             float angle = (float)Math.Atan2(axis.magnitude, Vector3.Dot(from, to)) * Mathf.Rad2Deg;
             return axis.magnitude < 1e-6f ? (angle > 90 ? AngleAxis(180, Vector3.forward) : identity) : AngleAxis(angle, axis);
         }
 
-        public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
+        internal static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
         /// <summary>Angles in degrees, 0 to 360, in Unity's order (z, then x, then y).</summary>
         public Vector3 eulerAngles {
@@ -108,7 +108,7 @@ namespace UnityEngine {
 
     public static class Mathf {
         public const float Rad2Deg = 57.29578f;
-        public const float Deg2Rad = 0.01745329f;
+        internal const float Deg2Rad = 0.01745329f;
         public static float Abs(float f) => Math.Abs(f);
         public static float Floor(float f) => (float)Math.Floor(f);
         public static float Clamp01(float f) => Math.Clamp(f, 0f, 1f);
