@@ -68,8 +68,8 @@ public class CourseMenuSwipeArea : MonoBehaviour {
         var delta = data.position - data.pressPosition;
 
         const int threshold = 50;
-        // Releases under 50px from the press point count as taps and do not change chapter.
-        if (delta.magnitude < threshold) {
+        // Releases under 50px sideways from the press point count as taps and do not change chapter.
+        if (Mathf.Abs(delta.x) < threshold) {
             return;
         }
 

@@ -96,6 +96,7 @@ public class FollowRoute : MonoBehaviour, ITriggerTarget
 			// At the end of a leg the planet stops unless AlwaysMoving is set. The next leg runs
 			// in the opposite direction.
 			isMoving = AlwaysMoving;
+			velocity = Vector3.zero;
 			currentTime = 0.0f;
 			Reverse = !Reverse;
 		}

@@ -65,6 +65,7 @@ public class GasPlanet : MonoBehaviour
 		{
 			return;
 		}
+		previousSplash = Time.time;
 
 		if (SplashEffect != null)
 		{
@@ -81,7 +82,6 @@ public class GasPlanet : MonoBehaviour
 
 		// Pick a sound randomly
 		var sound = UnityEngine.Random.Range(0, SplashSounds.Length);
-		previousSplash = Time.time;
 		sfx.PlayOneShot(SplashSounds[sound]);
 	}
 }

@@ -40,9 +40,9 @@ public class Gate : MonoBehaviour, ITriggerTarget
 	/// </summary>
 	private void OnGameplayTrigger()
 	{
-		// Same counting as the fence: above 1, only the call that brings the count to zero moves
-		// the gate, and so does every call after it.
-		if (RequiredTriggers > 1)
+		// Same counting as the fence: only the call that brings the count to zero moves the gate,
+		// and so does every call after it.
+		if (RequiredTriggers > 0)
 		{
 			if (remainingTriggers > 0)
 			{

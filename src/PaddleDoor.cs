@@ -80,9 +80,9 @@ public class PaddleDoor : MonoBehaviour, ITriggerTarget
 	/// </summary>
 	private void OnGameplayTrigger()
 	{
-		// Same counting as the gate: above 1, only the call that reaches zero acts, and so does
-		// every call after it.
-		if (RequiredTriggers > 1)
+		// Same counting as the gate: only the call that reaches zero acts, and so does every call
+		// after it.
+		if (RequiredTriggers > 0)
 		{
 			if (remainingTriggers > 0)
 			{
@@ -132,6 +132,7 @@ public class PaddleDoor : MonoBehaviour, ITriggerTarget
 			}
 			var motor = joint.motor;
 			motor.motorSpeed = a * MotorSpeed;
+			joint.motor = motor;
 			a *= -1.0f;
 		}
 		isOpen = !isOpen;

@@ -63,7 +63,7 @@ public class Spacecraft : MonoBehaviour
 		this.arm.transform.right = diff.normalized;
 		// The offset is measured after the arm is rotated above, so these two lines must stay in
 		// this order.
-		this.arm.transform.position = astronaut.position - (this.enteringAstronaut.position - this.transform.position);
+		this.arm.transform.position = astronaut.position - (this.enteringAstronaut.position - this.arm.transform.position);
 		this.enteringAstronaut.rotation = astronaut.rotation;
 		armAnimator.SetTrigger("PickUp");
 		

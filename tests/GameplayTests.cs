@@ -139,6 +139,7 @@ public class GameplayTests : EngineTest {
             Assert.Equal((acted, acted, acted),
                 (f.IsOn != before.IsOn, slider.motor.motorSpeed != before.motorSpeed, hinge.limits.max != before.max));
         }
+        Assert.True(gate.GetComponent<Gate>().WasTriggered && door.GetComponent<PaddleDoor>().WasTriggered);
     }
 
     [Fact]
@@ -222,7 +223,8 @@ public class GameplayTests : EngineTest {
         var right = Make("Right", door.transform, typeof(HingeJoint2D)).GetComponent<HingeJoint2D>();
         Engine.Step();
         door.SendMessage("OnGameplayTrigger");
-        Assert.Equal((90f, 90f, -90f, -90f), (left.limits.min, left.limits.max, right.limits.min, right.limits.max));
+        Assert.Equal((90f, 90f, -90f, -90f, 400f, -400f),
+            (left.limits.min, left.limits.max, right.limits.min, right.limits.max, left.motor.motorSpeed, right.motor.motorSpeed));
         door.SendMessage("OnGameplayTrigger");
         Assert.Equal((closed, closed, -closed, -closed), (left.limits.min, left.limits.max, right.limits.min, right.limits.max));
     }
@@ -247,6 +249,8 @@ public class GameplayTests : EngineTest {
         Engine.Step(0.5f);
         Engine.Step();
         Assert.Equal(new Vector3(10, 10), planet.transform.position);
+        Hit(planet, rock);
+        Assert.Equal(new Vector2(5, 10), rock.GetComponent<Rigidbody2D>().velocity);
 
         planet.SendMessage("OnGameplayTrigger");
         Engine.Step(0.25f);
@@ -393,6 +397,9 @@ public class GameplayTests : EngineTest {
         Assert.Equal((1, 1, true), (state.Collectibles, photons, spacecraft.IsBusy));
         Engine.Run(0.5f);
         Assert.False(spacecraft.IsBusy);
+        astronaut.transform.position = new Vector3(4, 0);
+        spacecraft.PickUpAstronaut(astronaut.transform);
+        Assert.Equal(new Vector3(4, 0), hand.position);
         EventManager.GlobalEvents.OnPhotonCollected -= onPhoton;
     }
 }
