@@ -153,24 +153,23 @@ public class ElectricFence : MonoBehaviour, ITriggerTarget
 
 		// The object is recorded before its physics is disabled, so further contacts during the
 		// effect are ignored.
-		var zappedPlayer = zappedObject;
-		zappedObjects.Add(zappedPlayer);
+		zappedObjects.Add(zappedObject);
 
 		// Show effect (could be seen as a bug: should show on the closest contact point...)
-		var splashEffect = this.PoolInstantiate(PlayerEffect, zappedPlayer.transform.position,
-			zappedPlayer.transform.rotation, null) as GameObject;
+		var splashEffect = this.PoolInstantiate(PlayerEffect, zappedObject.transform.position,
+			zappedObject.transform.rotation, null) as GameObject;
 		// The "Face" child is reset to an upright rotation, whatever the zapped object's rotation
 		// is.
 		splashEffect.transform.Find("Face").transform.rotation = Quaternion.identity;
 
 		// Disable player object physics, halt it and make it invisible.
-		var playerBody = zappedPlayer.GetComponent<Rigidbody2D>();
+		var playerBody = zappedObject.GetComponent<Rigidbody2D>();
 		playerBody.velocity = Vector2.zero;
 		playerBody.angularVelocity = 0;
 		playerBody.simulated = false;
 		// Children whose names start with "Trail" stay active while the rest of the object is
 		// hidden.
-		foreach (Transform child in zappedPlayer.transform)
+		foreach (Transform child in zappedObject.transform)
 		{
 			if (child.gameObject.name.StartsWith("Trail"))
 			{

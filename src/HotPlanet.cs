@@ -36,9 +36,8 @@ public class HotPlanet : MonoBehaviour
 		// The push follows the centre-to-centre direction rather than the contact normal. Its size
 		// is always DeflectForce, whatever the impact speed.
 		var normal = (collision.transform.position - transform.position).normalized;
-		var magnitude = DeflectForce;
 		audioSource.PlayOneShot(BurnSound);
-		collision.rigidbody.AddForce(normal * magnitude, ForceMode2D.Impulse);
+		collision.rigidbody.AddForce(normal * DeflectForce, ForceMode2D.Impulse);
 
 		var contact = PhysicsHelper.CalculateContactPoint(collision);
 		CreateSmoke(collision.transform, contact);
