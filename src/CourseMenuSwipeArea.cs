@@ -15,17 +15,17 @@ public class CourseMenuSwipeArea : MonoBehaviour {
     public void Start() {
         var trigger = GetComponent<EventTrigger>();
 
-        var entry1 = new EventTrigger.Entry();
-        entry1.eventID = EventTriggerType.EndDrag;
-        entry1.callback.AddListener((data) => { OnDragEnd((PointerEventData)data); });
+        var endDragEntry = new EventTrigger.Entry();
+        endDragEntry.eventID = EventTriggerType.EndDrag;
+        endDragEntry.callback.AddListener((data) => { OnDragEnd((PointerEventData)data); });
 
-        trigger.triggers.Add(entry1);
+        trigger.triggers.Add(endDragEntry);
 
-        var entry2 = new EventTrigger.Entry();
-        entry2.eventID = EventTriggerType.Drag;
-        entry2.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
+        var dragEntry = new EventTrigger.Entry();
+        dragEntry.eventID = EventTriggerType.Drag;
+        dragEntry.callback.AddListener((data) => { OnDrag((PointerEventData)data); });
 
-        trigger.triggers.Add(entry2);
+        trigger.triggers.Add(dragEntry);
     }
 
     public void Update() {
