@@ -31,8 +31,8 @@ public class Satellite : MonoBehaviour
 		affectedByGravity = GetComponent<AffectedByGravity>();
 		// Building the call sign from the instance ID gives each satellite in a scene a different
 		// name.
-		var name = "S" + gameObject.GetInstanceID();
-		morse.BeginTransmission("CQ CQ CQ DE " + name + " K");
+		var callSign = "S" + gameObject.GetInstanceID();
+		morse.BeginTransmission("CQ CQ CQ DE " + callSign + " K");
 	}
 
 	/// <summary>

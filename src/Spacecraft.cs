@@ -35,8 +35,8 @@ public class Spacecraft : MonoBehaviour
 		enteringAstronaut = arm.Find("EnteringAstronaut");
 		rangeIndicator = GetComponentInChildren<RangeIndicator>();
 		morse = transform.Find("Radio").GetComponent<MorseCodeTransmitter>();
-		var name = "S" + gameObject.GetInstanceID();
-		morse.BeginTransmission("CQ CQ CQ DE " + name + " K");
+		var callSign = "S" + gameObject.GetInstanceID();
+		morse.BeginTransmission("CQ CQ CQ DE " + callSign + " K");
 	}
 
 	/// <summary>
