@@ -113,7 +113,7 @@ public class PaddleDoor : MonoBehaviour, ITriggerTarget
 	 	
 		// The sign alternates per joint so paired paddles swing opposite ways. Example: with two
 		// joints and no reverse, the first goes to +90 and the second to -90.
-		float a = ReverseDirection ? -1.0f : 1.0f;
+		float direction = ReverseDirection ? -1.0f : 1.0f;
 		sfx.PlayOneShot(sfx.clip);
 		// This is read before isOpen flips, so it reflects the state before the current move.
 		isClosing = isOpen;
@@ -128,12 +128,12 @@ public class PaddleDoor : MonoBehaviour, ITriggerTarget
 			else
 			{
 				// Equal min and max lock the joint at exactly ±90 degrees.
-				joint.limits = new JointAngleLimits2D { min = a * 90, max = a * 90 };
+				joint.limits = new JointAngleLimits2D { min = direction * 90, max = direction * 90 };
 			}
 			var motor = joint.motor;
-			motor.motorSpeed = a * MotorSpeed;
+			motor.motorSpeed = direction * MotorSpeed;
 			joint.motor = motor;
-			a *= -1.0f;
+			direction *= -1.0f;
 		}
 		isOpen = !isOpen;
 	}
